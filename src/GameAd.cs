@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.Advertisements;
+
+public class GameAd : AdManager
+{
+    string menu_inter;
+
+    public void MenuAd()
+    {
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class PrisonCameraFade : CameraFade {
+
+	[SerializeField]
+	Animation chains;
+}

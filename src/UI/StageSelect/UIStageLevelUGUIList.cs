@@ -1,0 +1,9 @@
+using Malee;
+
+namespace UI.StageSelect
+{
+    [System.Serializable]
+    public class UIStageLevelUGUIList : ReorderableArray<UIStageLevelUGUI>
+    {
+    }
+}

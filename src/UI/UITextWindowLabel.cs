@@ -1,0 +1,8 @@
+using UI.TextWindowExtention.Option;
+
+namespace UI
+{
+	public class UITextWindowLabel : UITextWindowOption
+	{
+	}
+}
