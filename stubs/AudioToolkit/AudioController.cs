@@ -161,7 +161,8 @@ public class AudioController : SingletonMonoBehaviour<AudioController>
 		return categoryvolumes.TryGetValue(name, out var volume) ? volume : 1f;
 	}
 
-	/// <summary> テスト用: 全てを初めの状態に戻す. </summary>
+	/// <summary> 全てを初めの状態に戻す (Host.Reset が呼ぶ). </summary>
+	[RuntimeInitializeOnLoadMethod]
 	public static void Reset()
 	{
 		playing.Clear();

@@ -1,0 +1,150 @@
+using System.Reflection;
+using EscapeSystem;
+using UI;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// テスト用: シーンが持つ物を組み立てる(Unity のシーン読込とシリアライザの代わり).
+/// 物は非アクティブで作り, フィールドを入れてから Activate する.
+/// </summary>
+static class TestScene
+{
+	/// <summary> エンジンを初めの状態に戻す. </summary>
+	public static void Reset()
+	{
+		Host.Reset();
+		Application.OpenedURLs.Clear();
+	}
+
+	/// <summary> name のシーンを builder で作って読み込む. </summary>
+	public static void Load(string name, Action builder)
+	{
+		Host.SceneBuilders[name] = builder;
+		SceneManager.LoadScene(name);
+		Host.Frame();
+	}
+
+	/// <summary> 物を作る. 親がなければ非アクティブの根. </summary>
+	public static GameObject Make(string name, GameObject parent = null)
+	{
+		var go = new GameObject(name);
+		if (parent == null) go.SetActive(false);
+		else go.transform.SetParent(parent.transform);
+		return go;
+	}
+
+	/// <summary> 部品を足し, [SerializeField] の欄を入れる. </summary>
+	public static T Add<T>(GameObject go, params (string field, object value)[] fields) where T : Component
+	{
+		var c = go.AddComponent<T>();
+		foreach (var (field, value) in fields) Set(c, field, value);
+		return c;
+	}
+
+	/// <summary> 非公開の欄も含め, 名前で値を入れる. </summary>
+	public static void Set(object target, string field, object value)
+	{
+		for (var t = target.GetType(); t != null; t = t.BaseType)
+		{
+			var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			if (f != null) { f.SetValue(target, value); return; }
+		}
+		throw new MissingFieldException(target.GetType().Name, field);
+	}
+
+	public static object Get(object target, string field)
+	{
+		for (var t = target.GetType(); t != null; t = t.BaseType)
+		{
+			var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			if (f != null) return f.GetValue(target);
+		}
+		throw new MissingFieldException(target.GetType().Name, field);
+	}
+
+	/// <summary> テキストウィンドウを閉じながら, cond が成り立つまで進める. </summary>
+	public static bool RunTalking(Func<bool> cond, float maxseconds = 120f)
+	{
+		var window = UnityEngine.Object.FindObjectOfType<UITextWindow>();
+		return Host.RunUntil(() =>
+		{
+			if (window != null && window.IsActive) window.OnTap();
+			return cond();
+		}, maxseconds);
+	}
+
+	/// <summary> 出したテキスト("レベル/タグ")の記録. </summary>
+	public static List<string> Texts { get { return UITextWindow.History; } }
+}
+
+/// <summary>
+/// ステージのシーンに共通の物: 管理者 T, 背景, アップ画面, アイテム, テキストウィンドウ, カメラ, 入力, UI(ツールバー・クリア画面).
+/// 背景は bgs の名前の子, 背景アップは "BgUp" の子, アップ画面は ups の名前の UpObj.
+/// </summary>
+class StageScene<T> where T : BaseGameManager
+{
+	public GameObject root;
+	public T manager;
+	public StageBehavior behavior;
+	public UITextWindow text;
+	public UIToolBar toolbar;
+	public UIBottombar bottombar;
+	public UIStageClear clear;
+	public InputEventTrigger input;
+	public Camera bgcamera;
+	public Camera uicamera;
+
+	public StageScene(string[] bgs, string[] bgups = null, string[] ups = null)
+	{
+		root = TestScene.Make("Stage");
+		var bg = TestScene.Make("BgObjManager", root);
+		bg.AddComponent<BgObjManager>();
+		foreach (var name in bgs) TestScene.Make(name, bg);
+		var bguproot = TestScene.Make("BgUp", bg);
+		foreach (var name in bgups ?? new string[0]) TestScene.Make(name, bguproot);
+		var up = TestScene.Make("UpScreenManager", root);
+		up.AddComponent<UpScreenManager>();
+		foreach (var name in ups ?? new string[0]) TestScene.Add<UpObj>(TestScene.Make(name, up), ("uptag", name));
+		TestScene.Make("ItemManager", root).AddComponent<ItemManager>();
+		text = TestScene.Make("TextWindow", root).AddComponent<UITextWindow>();
+		bgcamera = TestScene.Make("BgCamera", root).AddComponent<Camera>();
+		bgcamera.gameObject.AddComponent<BgCamera>();
+		TestScene.Make("UpCamera", root).AddComponent<Camera>().gameObject.AddComponent<UpCamera>();
+		input = TestScene.Add<InputEventTrigger>(TestScene.Make("Input", root), ("bgobjlayers", (LayerMask)1), ("upobjlayers", (LayerMask)1));
+
+		var ui = TestScene.Make("UI", root);
+		var uicam = TestScene.Make("UICamera", ui);
+		uicamera = uicam.AddComponent<Camera>();
+		uicam.AddComponent<UICamera>();
+		toolbar = TestScene.Make("ToolBar", ui).AddComponent<UIToolBar>();
+		bottombar = TestScene.Add<UIBottombar>(TestScene.Make("Bottom", toolbar.gameObject),
+			("backbutton", TestScene.Make("Back", toolbar.gameObject).AddComponent<UIButtonObj>()),
+			("leftarrow", TestScene.Make("Left", toolbar.gameObject).AddComponent<UIBottombar.ArrowObj>()),
+			("rightarrow", TestScene.Make("Right", toolbar.gameObject).AddComponent<UIBottombar.ArrowObj>()),
+			("upclose", TestScene.Make("UpClose", toolbar.gameObject).AddComponent<UIButtonObj>()));
+		TestScene.Add<UITopbar>(TestScene.Make("Top", toolbar.gameObject), ("select", TestScene.Make("Select", toolbar.gameObject).AddComponent<UIButtonObj>()));
+		clear = TestScene.Add<UIStageClear>(TestScene.Make("Clear", ui), ("screen", TestScene.Make("Screen", ui)));
+		ui.AddComponent<UIManager>();
+
+		behavior = TestScene.Make("StageBehavior", root).AddComponent<StageBehavior>();
+		manager = TestScene.Add<T>(TestScene.Make("Manager", root), ("stagebehavior", behavior));
+	}
+
+	/// <summary> シーン上の名前の物に BgObjEvent(当たり判定付き) を付け, タップで handler を呼ぶ. </summary>
+	public BgObjEvent Event(string name, UnityEngine.Events.UnityAction handler, GameObject parent = null)
+	{
+		var go = TestScene.Make(name, parent ?? root);
+		go.AddComponent<BoxCollider2D>();
+		var ev = go.AddComponent<BgObjEvent>();
+		ev.TapEvent.AddListener(handler);
+		return ev;
+	}
+
+	/// <summary> 根を有効にし, 開始(フェードと開始イベント)が済むまで進める. </summary>
+	public void Start(Func<bool> started = null)
+	{
+		root.SetActive(true);
+		TestScene.RunTalking(started ?? (() => !CameraFade.IsActive && Time.timeSinceLevelLoad > 1.5f));
+	}
+}
