@@ -195,7 +195,7 @@ public class Stage03 : BaseGameManager
         {
             if (bgup.postcovers[0].IsRender == true)
             {
-                bgup.drawer.CoverClose(false);
+                bgup.post.CoverClose(false);
             }
         }
     }
