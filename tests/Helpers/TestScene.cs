@@ -48,7 +48,7 @@ static class TestScene
 		for (var t = target.GetType(); t != null; t = t.BaseType)
 		{
 			var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			if (f != null) { f.SetValue(target, value); return; }
+			if (f != null) { f.SetValue(target, f.FieldType.IsEnum ? Enum.ToObject(f.FieldType, value) : value); return; }
 		}
 		throw new MissingFieldException(target.GetType().Name, field);
 	}
@@ -139,6 +139,49 @@ class StageScene<T> where T : BaseGameManager
 		var ev = go.AddComponent<BgObjEvent>();
 		ev.TapEvent.AddListener(handler);
 		return ev;
+	}
+
+	/// <summary> 管理者の [SerializeField] の欄を入れる. </summary>
+	public void Bind(params (string field, object value)[] fields)
+	{
+		foreach (var (field, value) in fields) TestScene.Set(manager, field, value);
+	}
+
+	/// <summary> 閉じた絵と開いた絵を持つふた(BoxCover・ShelfCover). </summary>
+	public C Cover<C>(string name) where C : Component
+	{
+		var go = TestScene.Make(name, root);
+		return TestScene.Add<C>(go, ("close", TestScene.Make("Close", go)), ("open", TestScene.Make("Open", go)));
+	}
+
+	/// <summary> 止めておいた透明度の演出. 終われば finish を呼ぶ. </summary>
+	public SpriteGroupTweenAlpha Alpha(string name, UnityEngine.Events.UnityAction finish = null)
+	{
+		var go = TestScene.Make(name, root);
+		var alpha = TestScene.Add<SpriteGroupTweenAlpha>(go, ("coll", go.AddComponent<BoxCollider2D>()));
+		alpha.enabled = false;
+		if (finish != null) alpha.OnFinish.AddListener(finish);
+		return alpha;
+	}
+
+	/// <summary> 錠のボタン(当たり判定と絵)を n 個. </summary>
+	public StageExtension.Collider2DList Buttons(int n)
+	{
+		var buttons = new StageExtension.Collider2DList();
+		for (int i = 0; i < n; i++)
+		{
+			var go = TestScene.Make("Button" + i, root);
+			go.AddComponent<SpriteRenderer>();
+			buttons.Add(go.AddComponent<BoxCollider2D>());
+		}
+		return buttons;
+	}
+
+	/// <summary> handler を呼び, テキストを閉じながら seconds 秒(演出が済むまで)進める. </summary>
+	public void Play(Action handler, float seconds = 4f)
+	{
+		handler();
+		TestScene.RunTalking(() => false, seconds);
 	}
 
 	/// <summary> 根を有効にし, 開始(フェードと開始イベント)が済むまで進める. </summary>

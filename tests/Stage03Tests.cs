@@ -1,0 +1,91 @@
+using System.Linq;
+using EscapeSystem;
+using StageExtension;
+using UnityEngine;
+using Xunit;
+
+/// ジョブ 6: Stage03 を始めからクリア画面まで.
+public class Stage03Tests
+{
+	[Fact]
+	public void PlaysFromStartToTheClearScreen()
+	{
+		TestScene.Reset();
+		StageScene<Stage03> s = null;
+		Stage03.BgUp up = null;
+		Collider2DList keys = null;
+		TestScene.Load("Stage03", () =>
+		{
+			s = new StageScene<Stage03>(new[] { "滝", "中華風(外)", "中華風(内)" }, new[] { "中華風(内)のテーブルアップ", "中華風(内)の引き出し", "中華風(内)の引き出しロック", "中華風(外)の郵便受け" },
+				new[] { "テーブルパーツ表", "ドア鍵", "勾玉", "手紙" });
+			var m = s.manager;
+			BgObjEvent Hidden(string name, UnityEngine.Events.UnityAction handler)
+			{
+				var ev = s.Event(name, handler);
+				ev.gameObject.AddComponent<SpriteRenderer>().enabled = false;
+				return ev;
+			}
+			var table = s.root.AddComponent<SpriteRenderer>();
+			table.enabled = false;
+			keys = s.Buttons(3);
+			up = new Stage03.BgUp
+			{
+				doorlock_anima = TestScene.Make("DoorLock", s.root).AddComponent<Animator>(), tableparts = Hidden("UpTable", m.OnTable),
+				postcovers = new BgObjEventList { Hidden("Post", m.PostTextShow), Hidden("PostOpen", s.behavior.VoidMethod) },
+				shelflock = TestScene.Add<ShelfLock>(TestScene.Make("DrawerLock", s.root), ("buttons", keys)),
+				drawercovers = new BgObjEventList { s.Event("Drawer", s.behavior.VoidMethod), s.Event("DrawerOpen", s.behavior.VoidMethod) },
+				drawer = s.Cover<ShelfCover>("drawer"), post = s.Cover<BoxCover>("PostCover"), boxlock = TestScene.Make("BoxLock", s.root).AddComponent<ShelfLock>(),
+			};
+			up.doorlock_anima.enabled = false;
+			s.Bind(("item", new Stage03.Item { tableparts = s.Event("TableParts", m.OnGetTableParts), doorkey = s.Event("DoorKey", m.OnGetDoorKey), jewel = s.Event("Jewel", m.OnGetJewel), letter = s.Event("Letter", m.OnGetLetter) }),
+				("bg", new Stage03.Bg { door = s.Alpha("Door"), tableparts = table }), ("bgup", up), ("drawerlock_answer", new List<int> { 2, 0, 1 }));
+			s.Start(() => Time.timeSinceLevelLoad > 6);
+		});
+		var m = s.manager;
+		var g = m.GetItem;
+
+		s.Play(s.behavior.OnBg04Move);
+		s.Play(m.OnGetTableParts);
+		s.Play(m.OnGetDoorKey);
+		s.Play(m.OnUseDoorKey);
+		Assert.True(up.doorlock_anima.enabled);
+		s.Play(m.DoorAnimaFinish);
+		g.ItemSelect("テーブルパーツ表");
+		s.Play(m.OnTable);
+		for (int i = 0; i < 4; i++) s.Play(m.OnTable, 1);
+		Assert.Equal(300f, up.tableparts.LocalRotation.eulerAngles.z, 0.1f);
+		s.Play(m.OnTable);
+		Assert.Equal("中華風(内)のテーブルアップ", m.GetBgObj.GetBgUpTag);
+
+		m.AllBgUpClose();
+		s.behavior.OnBgUpShow("中華風(内)の引き出し");
+		s.behavior.OnBgUpShow("中華風(内)の引き出しロック");
+		foreach (var i in new[] { 0, 1, 2 }) up.shelflock.OnButtonTap(i);
+		Assert.Equal("不正解", s.text.GetCallTag);
+		Assert.True(up.shelflock.IsError);
+		Host.Run(1.1f);
+		Assert.False(up.shelflock.IsError);
+		Assert.True(keys.All(k => k.enabled));
+		foreach (var i in new[] { 2, 0 }) up.shelflock.OnButtonTap(i);
+		s.Play(() => up.shelflock.OnButtonTap(1));
+		Assert.True(up.drawer.IsOpen);
+		Assert.True(up.drawercovers[1].IsActive);
+
+		s.Play(m.OnGetJewel);
+		m.AllBgUpClose();
+		s.behavior.OnBgUpShow("中華風(外)の郵便受け");
+		s.Play(m.OnUseJewel);
+		Assert.True(up.post.IsOpen);
+		m.OnGetLetter();
+		Assert.True(TestScene.RunTalking(() => s.clear.IsShow, 20));
+
+		Assert.Equal(new[] { "stage_03/開始イベント", "stage_03/アジア来た", "stage_03/テーブルパーツゲット", "stage_03/ドアカギゲット", "共通/開いた", "stage_03/ドア開けた後",
+			"stage_03/テーブルパーツセット", "stage_03/テーブルパーツ回転後", "共通/不正解", "stage_03/引き出し開ける", "stage_03/勾玉ゲット", "共通/開いた",
+			"stage_03/手紙ゲット", "stage_03/クリア" }, TestScene.Texts);
+		Assert.Empty(g.GetItems);
+		Assert.False(up.post.IsOpen);
+		Assert.Equal(1, PlayerPrefs.GetInt("stage3_clear"));
+		Assert.Equal(1, PlayerPrefs.GetInt("stage4_release"));
+		Assert.Empty(Host.Exceptions);
+	}
+}
