@@ -46,7 +46,7 @@ public class ChangeLock : MonoBehaviour
     {
         for (int i = 0; i < contents.Count; i++)
         {
-            contents[i].LocalPosition.SetY(init_ypos);
+            contents[i].LocalPosition = contents[i].LocalPosition.SetY(init_ypos);
         }
     }
 
