@@ -102,7 +102,7 @@ public class ClockHandRotation : MonoBehaviour
         Quaternion hourtarget = Quaternion.Euler(0, 0, houreuler.z - 0.5f * addclock);
 
         Vector3 mineuler = hands[1].LocalRotation.eulerAngles;
-        Quaternion mintarget = Quaternion.Euler(0, 0, houreuler.z - 0.5f * addclock);
+        Quaternion mintarget = Quaternion.Euler(0, 0, mineuler.z - 0.1f * addclock);
 
         while (diff <= interval)
         {
@@ -139,7 +139,7 @@ public class ClockHandRotation : MonoBehaviour
         }
         else if (index == 2)
         {
-            hands[1].LocalRotation = hourtarget;
+            hands[1].LocalRotation = mintarget;
         }
 
         if (OnCheck != null)
