@@ -1,0 +1,34 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// ジョブ 23: 文字入力 (ひらがなだけ残す).
+public class TextInputTests
+{
+	[Fact]
+	public void HiraganaInputIsKeptAndOtherInputCleared()
+	{
+		TestScene.Reset();
+		var go = TestScene.Make("Input");
+		var field = go.AddComponent<InputField>();
+		var input = TestScene.Add<UIInputUGUI>(go, ("canvas", go.AddComponent<Canvas>()), ("input", field));
+		var type = TestScene.Get(input, "inputtype").GetType();
+		TestScene.Set(input, "inputtype", Enum.Parse(type, "Hiragana"));
+		var ends = new List<string>();
+		input.OnEndEdit += (value, endedit) => ends.Add(value + "/" + endedit);
+		go.SetActive(true);
+		input.Init();
+		Assert.False(input.IsActive);
+
+		input.ValueChanged("にじ");
+		input.EndEdit("にじ");
+		Assert.Equal("にじ", field.text);
+		input.OnOK();
+		input.ValueChanged("rainbow");
+		input.EndEdit("rainbow");
+		Assert.Equal("", field.text);
+		input.OnOK();
+		Assert.Equal(new[] { "/にじ", "rainbow/にじ" }, ends);
+		Assert.Empty(Host.Exceptions);
+	}
+}
