@@ -141,6 +141,45 @@ class StageScene<T> where T : BaseGameManager
 		return ev;
 	}
 
+	/// <summary> 子 "close" と "open" を持つふた (ShelfCover・BoxCover・CylinderCover). </summary>
+	public C Cover<C>(string name) where C : Component
+	{
+		var go = TestScene.Make(name, root);
+		var open = TestScene.Make("open", go);
+		open.SetActive(false);
+		return TestScene.Add<C>(go, ("close", TestScene.Make("close", go)), ("open", open));
+	}
+
+	/// <summary> 絵と当たり判定の n 個のボタン(ButtonSprite)を buttonsfield に, k 枚の絵を "sprites" に持つ錠 (SpriteLock・Cylinder). </summary>
+	public C Lock<C>(string buttonsfield, int n, int k) where C : Component
+	{
+		var buttons = new StageExtension.ButtonSpriteList();
+		var sprites = new List<Sprite>();
+		for (int i = 0; i < n; i++)
+		{
+			var go = TestScene.Make("Button" + i, root);
+			buttons.Add(TestScene.Add<ButtonSprite>(go, ("render", go.AddComponent<SpriteRenderer>()), ("coll2d", go.AddComponent<BoxCollider2D>())));
+		}
+		for (int i = 0; i < k; i++) sprites.Add(new Sprite());
+		return TestScene.Add<C>(TestScene.Make(typeof(C).Name, root), (buttonsfield, buttons), ("sprites", sprites));
+	}
+
+	/// <summary> action の後, テキスト "…/calltag" が出て閉じられるまで進める. </summary>
+	public void Step(Action action, string calltag)
+	{
+		action();
+		Xunit.Assert.True(TestScene.RunTalking(() => TestScene.Texts.Exists(t => t.EndsWith("/" + calltag)) && !text.IsActive, 10), calltag);
+	}
+
+	/// <summary> クリアのテキストとクリア画面まで進め, stageN_clear と stage(N+1)_release の保存を確かめる. </summary>
+	public void StepToClear(int no)
+	{
+		Xunit.Assert.True(TestScene.RunTalking(() => clear.IsShow, 20));
+		Xunit.Assert.Contains($"stage_{no:00}/クリア", TestScene.Texts);
+		Xunit.Assert.Equal(1, PlayerPrefs.GetInt($"stage{no}_clear"));
+		Xunit.Assert.Equal(1, PlayerPrefs.GetInt($"stage{no + 1}_release"));
+	}
+
 	/// <summary> 根を有効にし, 開始(フェードと開始イベント)が済むまで進める. </summary>
 	public void Start(Func<bool> started = null)
 	{
