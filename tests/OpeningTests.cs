@@ -1,0 +1,24 @@
+using UI;
+using UnityEngine;
+using Xunit;
+
+/// ジョブ 2: オープニング.
+public class OpeningTests
+{
+	[Fact]
+	public void OpeningShowsItsTextsInTurnThenLoadsStage01()
+	{
+		TestScene.Reset();
+		TestScene.Load("OP", () =>
+		{
+			var root = TestScene.Make("Opening");
+			TestScene.Add<Opening>(root, ("toolbar", root.AddComponent<UIToolBar>()), ("textwindow", root.AddComponent<UITextWindow>()));
+			root.SetActive(true);
+		});
+		Assert.True(TestScene.RunTalking(() => Host.LoadedScenes.Contains("Stage01")));
+		Assert.Equal(new[] { "op/op1", "op/op2", "op/op3", "op/op4", "op/op5", "op/op6", "op/op7" }, TestScene.Texts);
+		Assert.Equal(new[] { "op", "wave" }, AudioController.Played.Where(id => id == "op" || id == "wave").Distinct());
+		Assert.Null(AudioController.GetCurrentMusic());
+		Assert.Empty(Host.Exceptions);
+	}
+}
