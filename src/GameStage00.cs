@@ -10,6 +10,7 @@ public class GameStage00 : BaseGameManager {
     protected override IEnumerator IInit() {
         // 初期化.
         yield return StartCoroutine(base.IInit());
+        stagebehavior.Init(this);
     }
 
     /// <summary>
