@@ -1,0 +1,43 @@
+using UnityEngine;
+using Xunit;
+
+/// ジョブ 18: タップの振り分け(InputEventTrigger).
+public class InputEventTriggerTests
+{
+	[Fact]
+	public void TouchReachesTheObjectUnlessTheUILayerIsOver()
+	{
+		TestScene.Reset();
+		StageScene<GameStage00> stage = null;
+		int taps = 0;
+		TestScene.Load("Stage01", () =>
+		{
+			stage = new StageScene<GameStage00>(new[] { "部屋" });
+			stage.Event("Box", () => taps++);
+			var effect = TestScene.Make("TapEffect");
+			effect.AddComponent<ParticleSystem>();
+			TestScene.Set(stage.input, "tapeffectactive", InputEventTrigger.TapEffectActive.ON);
+			TestScene.Set(stage.input, "tapprefab", effect);
+			stage.Start();
+		});
+		var centre = new Vector2(320, 568);
+		void Tap()
+		{
+			Input.SetTouches(new Touch { position = centre, phase = TouchPhase.Began });
+			Host.Frame();
+			Input.SetTouches(new Touch { position = centre, phase = TouchPhase.Ended });
+			Host.Frame();
+		}
+		Tap();
+		Assert.Equal(1, taps);
+		Assert.Equal(320, UnityEngine.Object.FindObjectOfType<ParticleSystem>().transform.position.x);
+
+		var button = TestScene.Make("Button", stage.uicamera.gameObject);
+		button.layer = 5;
+		button.AddComponent<BoxCollider2D>();
+		stage.uicamera.transform.position = new Vector3(100, 0, 0);
+		Tap();
+		Assert.Equal(1, taps);
+		Assert.Empty(Host.Exceptions);
+	}
+}
