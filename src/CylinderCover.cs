@@ -1,38 +1,6 @@
-using UnityEngine;
-
 /// <summary>
-/// 筒のふた (閉じた絵と開いた絵を切り替える).
+/// 筒のふた (閉じた絵と開いた絵を切り替える. 開け閉めは箱のふたと同じ).
 /// </summary>
-public class CylinderCover : MonoBehaviour
+public class CylinderCover : BoxCover
 {
-    [SerializeField]
-    private GameObject close;
-
-    [SerializeField]
-    private GameObject open;
-
-    public bool IsOpen
-    {
-        get { return open.activeSelf; }
-    }
-
-    public void CoverSwitch(bool isopen, bool issound)
-    {
-        if (issound)
-        {
-            AudioController.Play("box");
-        }
-        close.SetActive(!isopen);
-        open.SetActive(isopen);
-    }
-
-    public void CoverOpen(bool issound = true)
-    {
-        CoverSwitch(true, issound);
-    }
-
-    public void CoverClose(bool issound = true)
-    {
-        CoverSwitch(false, issound);
-    }
 }
