@@ -14,7 +14,6 @@ static class TestScene
 	public static void Reset()
 	{
 		Host.Reset();
-		Application.OpenedURLs.Clear();
 	}
 
 	/// <summary> name のシーンを builder で作って読み込む. </summary>
