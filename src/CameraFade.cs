@@ -16,8 +16,7 @@ public class CameraFade : MonoBehaviour
 
     private static CameraFade instance;
 
-    // フェード色と現在の不透明度
-    private static Color color = Color.black;
+    // 現在の不透明度
     private static float alpha;
 
     // 実行中のフェード数
@@ -30,12 +29,6 @@ public class CameraFade : MonoBehaviour
     public static bool IsActive
     {
         get { return running > 0; }
-    }
-
-    /// <summary> 画面を覆っている色 (a が現在の不透明度). </summary>
-    public static Color GetColor
-    {
-        get { return new Color(color.r, color.g, color.b, alpha); }
     }
 
     /// <summary> 読み込み中の文字を出しているか. </summary>
@@ -65,7 +58,6 @@ public class CameraFade : MonoBehaviour
     {
         IsFadeLock = false;
         IsLoadingTextShow = false;
-        color = Color.black;
         alpha = 0f;
         running = 0;
     }
@@ -121,7 +113,6 @@ public class CameraFade : MonoBehaviour
 
     private static IEnumerator ITrans(float time, float waittime, Color fadecolor, Action action, string scenename)
     {
-        color = fadecolor;
         yield return IFade(Mode.In, time);
 
         if (action != null)

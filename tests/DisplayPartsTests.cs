@@ -48,10 +48,11 @@ public class DisplayPartsTests
 		});
 
 		map.ShowEvent();
+		Assert.Equal("洋風(中)の地図表", stage.text.GetCallTag);
 		TestScene.RunTalking(() => !stage.text.IsActive);
 		side.OnBack();
 		map.ShowEvent();
-		Assert.Equal(new[] { "共通/洋風(中)の地図表", "共通/洋風(中)の地図裏" }, TestScene.Texts.TakeLast(2));
+		Assert.Equal("洋風(中)の地図裏", stage.text.GetCallTag);
 		Assert.Empty(Host.Exceptions);
 	}
 

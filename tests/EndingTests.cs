@@ -26,7 +26,7 @@ public class EndingTests
 		Assert.Equal("ed", AudioController.GetCurrentMusic().audioID);
 		ending.SendMessage("EyeAnimaFinish");
 		Assert.True(TestScene.RunTalking(() => gui.gameObject.activeSelf));
-		Assert.Equal(new[] { "ed1", "ed1_1", "ed2", "ed3", "ed3_1", "ed4", "ed5" }.Select(t => "ed/" + t), TestScene.Texts);
+		Assert.Equal(new[] { "ed1", "ed1_1", "ed2", "ed3", "ed3_1", "ed4", "ed5" }, TestScene.Texts);
 
 		ending.OnReview();
 		ending.OnMail();

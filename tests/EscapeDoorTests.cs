@@ -33,7 +33,7 @@ public class EscapeDoorTests
 		Assert.True(door.transform.GetChild(0).gameObject.activeSelf);
 
 		door.ClearTransition();
-		TestScene.RunTalking(() => stage.clear.IsShow, 10);
+		TestScene.RunTalking(() => stage.clearscreen.activeSelf, 10);
 		Assert.Equal("ステージクリア", stage.manager.GetBgObj.GetBgTag);
 		Assert.Equal(1, PlayerPrefs.GetInt("stage1_clear"));
 		Assert.Equal(1, PlayerPrefs.GetInt("stage2_release"));

@@ -16,7 +16,7 @@ public class OpeningTests
 			root.SetActive(true);
 		});
 		Assert.True(TestScene.RunTalking(() => Host.LoadedScenes.Contains("Stage01")));
-		Assert.Equal(new[] { "op/op1", "op/op2", "op/op3", "op/op4", "op/op5", "op/op6", "op/op7" }, TestScene.Texts);
+		Assert.Equal(new[] { "op1", "op2", "op3", "op4", "op5", "op6", "op7" }, TestScene.Texts);
 		Assert.Equal(new[] { "op", "wave" }, AudioController.Played.Where(id => id == "op" || id == "wave").Distinct());
 		Assert.Null(AudioController.GetCurrentMusic());
 		Assert.Empty(Host.Exceptions);

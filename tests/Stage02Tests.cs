@@ -68,12 +68,12 @@ public class Stage02Tests
 		s.Play(m.OnCoin);
 		s.Play(m.OnGetTranslateBook);
 		m.OnWall();
-		Assert.True(TestScene.RunTalking(() => s.clear.IsShow, 20));
+		Assert.True(TestScene.RunTalking(() => s.clearscreen.activeSelf, 20));
 
-		Assert.Equal(new[] { "stage_02/開始イベント1", "共通/日記内容", "stage_02/開始イベント2", "stage_02/像移動前", "stage_02/像移動後", "stage_02/小刀ゲット",
-			"共通/紐など", "stage_02/ロープ切る", "stage_02/コイン本ゲット", "共通/不正解", "共通/開いた", "stage_02/コイン透過後", "stage_02/翻訳本ゲット",
-			"stage_02/解読", "stage_02/地響き前", "stage_02/地響き", "stage_02/クリア" }, TestScene.Texts);
-		Assert.Equal(new[] { "日記", "コイン本" }, g.GetItems.Select(i => i.tag));
+		Assert.Equal(new[] { "開始イベント1", "日記内容", "開始イベント2", "像移動前", "像移動後", "小刀ゲット",
+			"紐など", "ロープ切る", "コイン本ゲット", "開いた", "コイン透過後", "翻訳本ゲット",
+			"解読", "地響き前", "地響き", "クリア" }, TestScene.Texts);
+		Assert.Equal(new[] { true, true, false, false }, new[] { "日記", "コイン本", "小刀", "翻訳本" }.Select(g.IsHave));
 		Assert.False(rope.enabled);
 		Assert.False(((Component)TestScene.Get(m, "shipcover")).gameObject.activeSelf);
 		Assert.Equal(1, PlayerPrefs.GetInt("stage2_clear"));

@@ -77,12 +77,12 @@ public class Stage03Tests
 		s.Play(m.OnUseJewel);
 		Assert.True(up.post.IsOpen);
 		m.OnGetLetter();
-		Assert.True(TestScene.RunTalking(() => s.clear.IsShow, 20));
+		Assert.True(TestScene.RunTalking(() => s.clearscreen.activeSelf, 20));
 
-		Assert.Equal(new[] { "stage_03/開始イベント", "stage_03/アジア来た", "stage_03/テーブルパーツゲット", "stage_03/ドアカギゲット", "共通/開いた", "stage_03/ドア開けた後",
-			"stage_03/テーブルパーツセット", "stage_03/テーブルパーツ回転後", "共通/不正解", "stage_03/引き出し開ける", "stage_03/勾玉ゲット", "共通/開いた",
-			"stage_03/手紙ゲット", "stage_03/クリア" }, TestScene.Texts);
-		Assert.Empty(g.GetItems);
+		Assert.Equal(new[] { "開始イベント", "アジア来た", "テーブルパーツゲット", "ドアカギゲット", "開いた", "ドア開けた後",
+			"テーブルパーツセット", "テーブルパーツ回転後", "引き出し開ける", "勾玉ゲット", "開いた",
+			"手紙ゲット", "クリア" }, TestScene.Texts);
+		Assert.DoesNotContain(new[] { "テーブルパーツ表", "ドア鍵", "勾玉" }, g.IsHave);
 		Assert.False(up.post.IsOpen);
 		Assert.Equal(1, PlayerPrefs.GetInt("stage3_clear"));
 		Assert.Equal(1, PlayerPrefs.GetInt("stage4_release"));

@@ -51,7 +51,7 @@ public class Stage04Tests
 				medal = Tween(m.DiskTweenFinish),
 			});
 			TestScene.Set(m, "panellock_answer", new List<int> { 1, 1 });
-			s.Start(() => TestScene.Texts.Contains("stage_04/開始イベント") && !s.text.IsActive);
+			s.Start(() => TestScene.Texts.Contains("開始イベント") && !s.text.IsActive);
 		});
 		var camera = s.bgcamera;
 		void Drag(DragMoveObject part, Vector3 to)
@@ -76,7 +76,7 @@ public class Stage04Tests
 		Assert.Equal("中華風(外)の破片アップ", m.GetBgObj.GetBgUpTag);
 		s.Step(() => { m.GetItem.ItemSelect("汚れた円盤"); m.OnWaterfall(); }, "綺麗な円盤ゲット");
 		s.Step(m.OnUseDisk, "カバー外れる");
-		Assert.Contains("stage_04/円盤はめた", TestScene.Texts);
+		Assert.Contains("円盤はめた", TestScene.Texts);
 
 		s.behavior.OnBgUpShow("中華風(外)の箱");
 		panel.OnButtonTap(0);

@@ -27,14 +27,14 @@ public class Stage05Tests
 			TestScene.Set(m, "bg", new Stage05.Bg { butterfly = butterfly });
 			TestScene.Set(m, "bgup", new Stage05.BgUp { bg07_shelflock = shelflock, shells = new BgObjEventList { shell }, bg07_shelf = shelf, boxlock = TestScene.Make("箱のロック", s.root).AddComponent<ShelfLock>() });
 			TestScene.Set(m, "bg07_shelflock_answer", new List<int> { 1, 1 });
-			s.Start(() => TestScene.Texts.Contains("stage_05/開始イベント2") && !s.text.IsActive);
+			s.Start(() => TestScene.Texts.Contains("開始イベント2") && !s.text.IsActive);
 		});
 		Assert.Equal("洋風(外)", m.GetBgObj.GetBgTag);
 
 		s.Step(s.behavior.OnBg07Move, "光る蝶イベント");
 		Assert.True(TestScene.RunTalking(() => butterfly.CurrentState == "st5_fly", 5));
 		s.Step(m.ButterflyEventFinish, "光る蝶イベント終了");
-		Assert.Contains("stage_05/光る蝶イベント前", TestScene.Texts);
+		Assert.Contains("光る蝶イベント前", TestScene.Texts);
 
 		s.Step(m.OnGetDictionary, "辞書ゲット");
 		s.Step(m.OnGetSpatula, "へらゲット");

@@ -39,7 +39,7 @@ public class Stage07Tests
 			TestScene.Set(m, "cylinderlock_answer", new List<int> { 1, 1 });
 			s.Start(() => bg.butterfly.CurrentState == "st7_fly");
 		});
-		Assert.Contains("stage_07/開始イベント1", TestScene.Texts);
+		Assert.Contains("開始イベント1", TestScene.Texts);
 		Assert.True(itemup.box.IsOpen);
 
 		s.Step(m.ButterflyMoveFinish, "開始イベント3");

@@ -27,7 +27,7 @@ public class StageClearTests
 		stage.clear.OnShow += Shown;
 		stage.clear.FadeInit(0.5f, stage.clear.EventStart);
 		stage.clear.FadeStart();
-		Host.RunUntil(() => stage.clear.IsShow, 5);
+		Host.RunUntil(() => stage.clearscreen.activeSelf, 5);
 		Assert.Equal(new[] { 0, 0 }, saved);
 		Assert.Equal(1, PlayerPrefs.GetInt("stage1_clear"));
 		Assert.Equal(1, PlayerPrefs.GetInt("stage2_release"));

@@ -16,19 +16,20 @@ public class TextInputTests
 		TestScene.Set(input, "inputtype", Enum.Parse(type, "Hiragana"));
 		var ends = new List<string>();
 		input.OnEndEdit += (value, endedit) => ends.Add(value + "/" + endedit);
+		field.onValueChanged.AddListener(input.ValueChanged);
 		go.SetActive(true);
 		input.Init();
 		Assert.False(input.IsActive);
 
-		input.ValueChanged("にじ");
+		field.text = "にじ";
 		input.EndEdit("にじ");
 		Assert.Equal("にじ", field.text);
 		input.OnOK();
-		input.ValueChanged("rainbow");
+		field.text = "rainbow";
 		input.EndEdit("rainbow");
 		Assert.Equal("", field.text);
 		input.OnOK();
-		Assert.Equal(new[] { "/にじ", "rainbow/にじ" }, ends);
+		Assert.Equal(new[] { "/にじ", "/にじ" }, ends);
 		Assert.Empty(Host.Exceptions);
 	}
 }

@@ -18,8 +18,6 @@ namespace EscapeSystem
 		private readonly List<GameObject> bgups = new List<GameObject>();
 		private bool iscoll;
 
-		/// <summary> 今の背景のレベルタグ. </summary>
-		public string GetLevelTag { get; private set; }
 		/// <summary> 今の背景のタグ. </summary>
 		public string GetBgTag { get; private set; }
 		/// <summary> 一番上の背景アップのタグ(なければ空). </summary>
@@ -40,7 +38,6 @@ namespace EscapeSystem
 		{
 			if (bguproot == null) bguproot = FindChild(transform, "BgUp");
 			GetBgTag = string.Empty;
-			GetLevelTag = string.Empty;
 			bgups.Clear();
 			for (int i = 0; bguproot != null && i < bguproot.childCount; i++)
 			{
@@ -75,7 +72,6 @@ namespace EscapeSystem
 		/// <summary> 背景を切り替える(ステージタグの背景、なければレベルタグの背景を出す). </summary>
 		public void ActiveStage(string leveltag, string stagetag)
 		{
-			GetLevelTag = leveltag;
 			GetBgTag = stagetag;
 			var target = FindChild(transform, stagetag) ?? FindChild(transform, leveltag);
 			if (target == null)

@@ -20,8 +20,6 @@ namespace EscapeSystem
 
 		/// <summary> 選んでいるアイテムのタグ(なければ空). </summary>
 		public string SelectedItem { get; private set; }
-		/// <summary> 持っているアイテム(手に入れた順). </summary>
-		public List<Item> GetItems { get { return items; } }
 
 		public void Init(BaseGameManager _manager)
 		{

@@ -27,9 +27,6 @@ namespace UI
 
 		public event ShowEvent OnShow;
 
-		/// <summary> クリア画面を出していれば true. </summary>
-		public bool IsShow { get; private set; }
-
 		public void Init(BaseGameManager _manager)
 		{
 			manager = _manager;
@@ -79,7 +76,6 @@ namespace UI
 			ClearSave();
 			if (manager != null) manager.IsCleared = true;
 			if (screen != null) screen.SetActive(true);
-			IsShow = true;
 			AudioController.Play("clear");
 
 			if (isfade)

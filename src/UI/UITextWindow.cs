@@ -18,9 +18,6 @@ namespace UI
 		/// <summary> レベル/タグ → 行. </summary>
 		private static Dictionary<string, List<string>> textdata;
 
-		/// <summary> 出した件("レベル/タグ")の記録. Init で空にする. </summary>
-		public static readonly List<string> History = new List<string>();
-
 		private UITextWindowOption[] options = new UITextWindowOption[0];
 		private List<string> lines = new List<string>();
 		private int index;
@@ -34,7 +31,6 @@ namespace UI
 		public void Init()
 		{
 			options = GetComponentsInChildren<UITextWindowOption>(true);
-			History.Clear();
 			OnClose_NoSound();
 		}
 
@@ -67,7 +63,6 @@ namespace UI
 				Debug.LogWarning(PublicMethod.StringBuild("テキストがない: ", level, "/", calltag));
 				return;
 			}
-			History.Add(level + "/" + calltag);
 			GetCallTag = calltag;
 			lines = data;
 			index = 0;

@@ -20,8 +20,6 @@ namespace UI
 
 		public UIBottombar Bottombar { get; private set; }
 		public UITopbar Topbar { get; private set; }
-		/// <summary> 表示中の場所の名前. </summary>
-		public string GetLocation { get; private set; }
 
 		public void Init(BaseGameManager manager)
 		{
@@ -38,7 +36,6 @@ namespace UI
 		/// <summary> 場所の名前を出す. </summary>
 		public void SetLocation(string name)
 		{
-			GetLocation = name;
 			if (location != null)
 			{
 				location.text = name;

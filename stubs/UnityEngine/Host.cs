@@ -124,7 +124,7 @@ namespace UnityEngine
 			var found = new List<(MethodInfo method, RuntimeInitializeOnLoadMethodAttribute attribute)>();
 			foreach (var assembly in assemblies.Distinct())
 			{
-				if (!assembly.GetReferencedAssemblies().Any(r => r.Name == self)) continue;
+				if (assembly.GetName().Name != self && !assembly.GetReferencedAssemblies().Any(r => r.Name == self)) continue;
 				Type[] types;
 				try { types = assembly.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
 				foreach (var type in types)

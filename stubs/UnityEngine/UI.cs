@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.UI (uGUI): Graphic, Image, Text, Slider, InputField, ScrollRect. Nothing is drawn; state is kept.
+// Stand-in for Unity's UnityEngine.UI (uGUI): Graphic, Image, Text, Slider, InputField, ScrollRect. Nothing is drawn; state is kept; Slider and InputField raise onValueChanged.
 using UnityEngine.Events;
 
 namespace UnityEngine.UI
@@ -45,9 +45,21 @@ namespace UnityEngine.UI
 		}
 	}
 
+	/// <summary> text を変えると, 変わったときだけ onValueChanged. </summary>
 	public class InputField : Selectable
 	{
-		public string text { get; set; } = "";
+		private string inputtext = "";
+		public UnityEvent<string> onValueChanged { get; set; } = new UnityEvent<string>();
+		public string text
+		{
+			get { return inputtext; }
+			set
+			{
+				if (value == inputtext) return;
+				inputtext = value;
+				onValueChanged.Invoke(value);
+			}
+		}
 	}
 
 	public class ScrollRect : MonoBehaviour { }

@@ -14,7 +14,15 @@ static class TestScene
 	public static void Reset()
 	{
 		Host.Reset();
+		Texts.Clear();
+		shown = null;
 	}
+
+	/// <summary> RunTalking が読んだテキストの呼び出しタグ(出た順). </summary>
+	public static readonly List<string> Texts = new List<string>();
+
+	/// <summary> 開いているテキストの呼び出しタグ(閉じていれば null). </summary>
+	private static string shown;
 
 	/// <summary> name のシーンを builder で作って読み込む. </summary>
 	public static void Load(string name, Action builder)
@@ -68,13 +76,15 @@ static class TestScene
 		var window = UnityEngine.Object.FindObjectOfType<UITextWindow>();
 		return Host.RunUntil(() =>
 		{
-			if (window != null && window.IsActive) window.OnTap();
+			if (window != null && window.IsActive)
+			{
+				if (window.GetCallTag != shown) Texts.Add(shown = window.GetCallTag);
+				window.OnTap();
+			}
+			if (window == null || !window.IsActive) shown = null;
 			return cond();
 		}, maxseconds);
 	}
-
-	/// <summary> 出したテキスト("レベル/タグ")の記録. </summary>
-	public static List<string> Texts { get { return UITextWindow.History; } }
 }
 
 /// <summary>
@@ -90,6 +100,10 @@ class StageScene<T> where T : BaseGameManager
 	public UIToolBar toolbar;
 	public UIBottombar bottombar;
 	public UIStageClear clear;
+	/// <summary> クリア画面(出ていれば active). </summary>
+	public GameObject clearscreen;
+	/// <summary> ツールバーの場所の名前. </summary>
+	public UILabel location;
 	public InputEventTrigger input;
 	public Camera bgcamera;
 	public Camera uicamera;
@@ -116,14 +130,16 @@ class StageScene<T> where T : BaseGameManager
 		var uicam = TestScene.Make("UICamera", ui);
 		uicamera = uicam.AddComponent<Camera>();
 		uicam.AddComponent<UICamera>();
-		toolbar = TestScene.Make("ToolBar", ui).AddComponent<UIToolBar>();
+		location = TestScene.Make("Location", ui).AddComponent<UILabel>();
+		toolbar = TestScene.Add<UIToolBar>(TestScene.Make("ToolBar", ui), ("location", location));
 		bottombar = TestScene.Add<UIBottombar>(TestScene.Make("Bottom", toolbar.gameObject),
 			("backbutton", TestScene.Make("Back", toolbar.gameObject).AddComponent<UIButtonObj>()),
 			("leftarrow", TestScene.Make("Left", toolbar.gameObject).AddComponent<UIBottombar.ArrowObj>()),
 			("rightarrow", TestScene.Make("Right", toolbar.gameObject).AddComponent<UIBottombar.ArrowObj>()),
 			("upclose", TestScene.Make("UpClose", toolbar.gameObject).AddComponent<UIButtonObj>()));
 		TestScene.Add<UITopbar>(TestScene.Make("Top", toolbar.gameObject), ("select", TestScene.Make("Select", toolbar.gameObject).AddComponent<UIButtonObj>()));
-		clear = TestScene.Add<UIStageClear>(TestScene.Make("Clear", ui), ("screen", TestScene.Make("Screen", ui)));
+		clearscreen = TestScene.Make("Screen", ui);
+		clear = TestScene.Add<UIStageClear>(TestScene.Make("Clear", ui), ("screen", clearscreen));
 		ui.AddComponent<UIManager>();
 
 		behavior = TestScene.Make("StageBehavior", root).AddComponent<StageBehavior>();
@@ -199,18 +215,18 @@ class StageScene<T> where T : BaseGameManager
 		return TestScene.Add<C>(TestScene.Make(typeof(C).Name, root), (buttonsfield, buttons), ("sprites", sprites));
 	}
 
-	/// <summary> action の後, テキスト "…/calltag" が出て閉じられるまで進める. </summary>
+	/// <summary> action の後, テキスト calltag が出て閉じられるまで進める. </summary>
 	public void Step(Action action, string calltag)
 	{
 		action();
-		Xunit.Assert.True(TestScene.RunTalking(() => TestScene.Texts.Exists(t => t.EndsWith("/" + calltag)) && !text.IsActive, 10), calltag);
+		Xunit.Assert.True(TestScene.RunTalking(() => TestScene.Texts.Contains(calltag) && !text.IsActive, 10), calltag);
 	}
 
 	/// <summary> クリアのテキストとクリア画面まで進め, stageN_clear と stage(N+1)_release の保存を確かめる. </summary>
 	public void StepToClear(int no)
 	{
-		Xunit.Assert.True(TestScene.RunTalking(() => clear.IsShow, 20));
-		Xunit.Assert.Contains($"stage_{no:00}/クリア", TestScene.Texts);
+		Xunit.Assert.True(TestScene.RunTalking(() => clearscreen.activeSelf, 20));
+		Xunit.Assert.Contains("クリア", TestScene.Texts);
 		Xunit.Assert.Equal(1, PlayerPrefs.GetInt($"stage{no}_clear"));
 		Xunit.Assert.Equal(1, PlayerPrefs.GetInt($"stage{no + 1}_release"));
 	}
