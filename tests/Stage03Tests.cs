@@ -43,6 +43,10 @@ public class Stage03Tests
 		});
 		var m = s.manager;
 		var g = m.GetItem;
+		// テーブル・郵便受けのタップで出る文を読んで閉じる.
+		string Read(Action show) { show(); var line = s.text.GetText; s.text.OnTap(); return line; }
+		Assert.Equal("丸いテーブルだ。真ん中に何かをはめるくぼみがある。", Read(m.TableTextShow));
+		Assert.Equal("郵便受けには鍵がかかっている。", Read(m.PostTextShow));
 
 		s.Play(s.behavior.OnBg04Move);
 		s.Play(m.OnGetTableParts);
@@ -52,6 +56,7 @@ public class Stage03Tests
 		s.Play(m.DoorAnimaFinish);
 		g.ItemSelect("テーブルパーツ表");
 		s.Play(m.OnTable);
+		Assert.Equal("テーブルのパーツを回せそうだ。", Read(m.TableTextShow));
 		for (int i = 0; i < 4; i++) s.Play(m.OnTable, 1);
 		Assert.Equal(300f, up.tableparts.LocalRotation.eulerAngles.z, 0.1f);
 		s.Play(m.OnTable);
@@ -76,6 +81,7 @@ public class Stage03Tests
 		s.behavior.OnBgUpShow("中華風(外)の郵便受け");
 		s.Play(m.OnUseJewel);
 		Assert.True(up.post.IsOpen);
+		Assert.Equal("郵便受けのふたが開いている。", Read(m.PostTextShow));
 		m.OnGetLetter();
 		Assert.True(TestScene.RunTalking(() => s.clearscreen.activeSelf, 20));
 
