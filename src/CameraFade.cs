@@ -82,7 +82,7 @@ public class CameraFade : MonoBehaviour
 
     public static Coroutine Trans(float time, float waittime, Color fadecolor, Action action)
     {
-        return GetInstance.StartCoroutine(IRun(ITrans(time, waittime, fadecolor, action, null)));
+        return GetInstance.StartCoroutine(IRun(ITrans(time, waittime, action, null)));
     }
 
     /// <summary> 覆ってシーンを読み込み, 新しいシーンの準備 (IsFadeLock) を待って外す. </summary>
@@ -93,7 +93,7 @@ public class CameraFade : MonoBehaviour
 
     public static Coroutine Trans(float time, string scenename, float waittime, Color fadecolor)
     {
-        return GetInstance.StartCoroutine(IRun(ITrans(time, waittime, fadecolor, null, scenename)));
+        return GetInstance.StartCoroutine(IRun(ITrans(time, waittime, null, scenename)));
     }
 
     /// <summary> 読み込み中の文字を time 秒で消す. </summary>
@@ -111,7 +111,7 @@ public class CameraFade : MonoBehaviour
         running--;
     }
 
-    private static IEnumerator ITrans(float time, float waittime, Color fadecolor, Action action, string scenename)
+    private static IEnumerator ITrans(float time, float waittime, Action action, string scenename)
     {
         yield return IFade(Mode.In, time);
 
