@@ -36,6 +36,8 @@ public class ClockHandRotation : MonoBehaviour
 
         isrotation = true;
         pushcounts[0] = pushcounts[0] >= 11 ? 0 : pushcounts[0] + 1;
+        pushcounts[1] = 0;
+        mincount = 0;
 
         if( SingletonMonoBehaviour<AudioController>.Instance != null )
         {

@@ -268,7 +268,10 @@ public class CountLock : MonoBehaviour
         {
             buttons[i].enabled = false;
         }
-        okbutton.enabled = false;
+        if (okbutton != null)
+        {
+            okbutton.enabled = false;
+        }
     }
 
     void Update()

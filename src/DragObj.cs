@@ -22,7 +22,7 @@ public class DragObj : MonoBehaviour
     void OnMouseDrag()
     {
         Vector3 position = new Vector3(Input.mousePosition.x, Input.mousePosition.y, screenpoint.z);
-        Vector3 curposition = Camera.main.ScreenToWorldPoint(position) + offset;
+        Vector3 curposition = viewcamera.ScreenToWorldPoint(position) + offset;
         transform.position = curposition;
     }
 

@@ -339,6 +339,7 @@ public class InputEventTrigger : MonoBehaviour {
             return;
         }
         TapEffect(TapEffectTiming.Release, touchpos);
+        isdrag = false;
         pre_dragevent = null;
         pre_downevent = null;
         var e = other.gameObject.GetComponent<IObjEvent>();

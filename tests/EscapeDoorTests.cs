@@ -24,6 +24,11 @@ public class EscapeDoorTests
 		stage.manager.OnEscapeDoor();
 		Assert.Equal("ドア揺れる(左右)", anima.CurrentState);
 		Assert.False(door.IsColl2D);
+		bool halfopened = false;
+		door.SetHalfOpen(() => halfopened = true);
+		Assert.Equal("半開き", anima.CurrentState);
+		door.SendMessage("HalfOpenFinish");
+		Assert.True(halfopened);
 
 		stage.manager.IsCleared = true;
 		stage.manager.OnEscapeDoor();

@@ -48,6 +48,9 @@ public class GestureTests
 		go.transform.position = new Vector3(1, 1, 0);
 		TestScene.Add<DragObj>(go, ("cache", go.transform), ("viewcamera", camera));
 		go.SetActive(true);
+		var main = MakeCamera(-10); // 別の所にあるメインカメラ
+		main.tag = "MainCamera";
+		main.transform.position = new Vector3(5, 0, -10);
 
 		Input.mousePosition = camera.WorldToScreenPoint(new Vector3(1.5f, 1, 0));
 		go.SendMessage("OnMouseDown");

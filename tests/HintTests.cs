@@ -1,3 +1,4 @@
+using System.Reflection;
 using UI;
 using UnityEngine;
 using UnityEngine.UI;
@@ -50,6 +51,8 @@ public class HintTests
 
 		hint.Close();
 		Assert.False(hint.IsActive);
+		TestScene.Load("Stage03", () => { }); // シーンを離れたヒントは動画の受け手から外れる
+		Assert.Null(typeof(AdInterstitial).GetField("OnMovieEvent", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null));
 		Assert.Empty(Host.Exceptions);
 	}
 }

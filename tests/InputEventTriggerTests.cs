@@ -1,9 +1,24 @@
+using EscapeSystem;
 using UnityEngine;
 using Xunit;
 
 /// ジョブ 18: タップの振り分け(InputEventTrigger).
 public class InputEventTriggerTests
 {
+	/// 押したまま止まった回数を数えるつまみ.
+	class Knob : MonoBehaviour, IObjEvent
+	{
+		public int stays;
+		public bool IsButtonDown { get { return true; } }
+		public bool IsButtonUp { get { return true; } }
+		public ObjectType type { get { return ObjectType.Object; } }
+		public void ButtonDown() { }
+		public void ButtonUp() { }
+		public void ButtonMove() { }
+		public void ButtonMoved() { }
+		public void ButtonStay() { stays++; }
+	}
+
 	[Fact]
 	public void TouchReachesTheObjectUnlessTheUILayerIsOver()
 	{
@@ -31,6 +46,18 @@ public class InputEventTriggerTests
 		Tap();
 		Assert.Equal(1, taps);
 		Assert.Equal(320, UnityEngine.Object.FindObjectOfType<ParticleSystem>().transform.position.x);
+
+		var knob = TestScene.Make("Knob", stage.root);
+		knob.transform.position = new Vector3(3, 0, 0);
+		knob.AddComponent<BoxCollider2D>();
+		var stay = knob.AddComponent<Knob>();
+		var point = stage.bgcamera.WorldToScreenPoint(knob.transform.position);
+		foreach (var phase in new[] { TouchPhase.Began, TouchPhase.Moved, TouchPhase.Ended, TouchPhase.Began, TouchPhase.Stationary })
+		{
+			Input.SetTouches(new Touch { position = point, phase = phase });
+			Host.Frame();
+		}
+		Assert.Equal(1, stay.stays); // ドラッグを離した後の長押しも届く
 
 		var button = TestScene.Make("Button", stage.uicamera.gameObject);
 		button.layer = 5;

@@ -62,6 +62,19 @@ public class LockTests
 	}
 
 	[Fact]
+	public void CountLockWithoutOKButtonFinishesOnTheRightKey()
+	{
+		var buttons = Build(out CountLock lk);
+		lk.OnCheck += Check(new List<int> { 1 }, new List<int>(), lk.Finish, lk.Error);
+		lk.gameObject.SetActive(true);
+
+		lk.OnButtonTap(1);
+		Assert.True(lk.IsAnswer);
+		Assert.False(buttons[0].enabled);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
 	public void ShelfLockWrongGoesToErrorAndResetsRightReachesCheck()
 	{
 		var buttons = Build(out ShelfLock lk);

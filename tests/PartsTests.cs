@@ -130,11 +130,14 @@ public class PartsTests
 		Assert.Equal(new[] { 1, 10, 30 }, keys);
 		Assert.True(hands[2].LocalRotation == Quaternion.Euler(0, 0, -180));
 		Assert.True(hands[1].LocalRotation == Quaternion.Euler(0, 0, -63));
+		clock.OnHourTap(); // 時を進めると分は 0 (長針は 12 に戻る)
+		Host.Run(0.5f);
+		Assert.Equal(new[] { 2, 0, 30 }, keys);
 
 		clock.IsAnswer = true;
 		clock.OnHourTap();
 		Host.Run(0.5f);
-		Assert.Equal(1, keys[0]);
+		Assert.Equal(2, keys[0]);
 		Assert.Empty(Host.Exceptions);
 	}
 }

@@ -173,6 +173,7 @@ namespace UI
 
         private void OnDestroy()
         {
+            AdInterstitial.OnMovieEvent -= MovieEvent;
             if (AdInterstitial.Instance != null)
             {
                 AdInterstitial.Instance.MovieDispose();

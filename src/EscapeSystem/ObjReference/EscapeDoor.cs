@@ -24,6 +24,8 @@ namespace EscapeSystem.ObjReference
         private float fadetime;
         /// <summary> クリア演出があるか否か. </summary>
         private bool clearanima;
+        /// <summary> 半開き完成時の処理. </summary>
+        private Action halfopenfinished;
 
         /// <summary> 上開きドアであれば true. </summary>
         public bool IsVertical { get; set; }
@@ -120,6 +122,7 @@ namespace EscapeSystem.ObjReference
         /// ドアを半開きに設定する.
         /// </summary>
         public void SetHalfOpen(Action finished) {
+            halfopenfinished = finished;
             AnimationPlay("半開き");
         }
 
@@ -137,6 +140,9 @@ namespace EscapeSystem.ObjReference
         /// </summary>
         private void HalfOpenFinish() {
             ishalfopen = true;
+            if (halfopenfinished != null) {
+                halfopenfinished();
+            }
         }
 
         /// <summary>
