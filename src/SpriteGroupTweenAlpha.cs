@@ -98,7 +98,7 @@ public class SpriteGroupTweenAlpha : MonoBehaviour
             }
     
             var dis = Time.realtimeSinceStartup - delaytime;
-            if ( dis <= delay )
+            if ( dis <= 0.0f )
             {
                 return;
             }
@@ -166,7 +166,7 @@ public class SpriteGroupTweenAlpha : MonoBehaviour
     public void ResetParam()
     {
         isdelay = false;
-        isstarted = true;
+        isstarted = false;
     }
 
     public void ResetParam(float from, float to)

@@ -396,6 +396,7 @@ public class StageBehavior : MonoBehaviour {
 			v = 0.4f;
 		}
 
+		bgm = AudioController.GetCurrentMusic();
 		if (bgm != null) {
 			bgm.volume = v;
 		}
@@ -415,7 +416,7 @@ public class StageBehavior : MonoBehaviour {
         if (audio != null) {
             cliplength = audio.clipLength + waittime;
         } else {
-            cliplength = 0.5f;
+            cliplength = waittime;
         }
         yield return CoroutineCommon.Wait(cliplength);
     }

@@ -29,6 +29,9 @@ public class Swipe : MonoBehaviour {
 	private void OnMouseDown() {
 		start_pos = camera.ScreenToWorldPoint(Input.mousePosition);
 		limiter = true;
+		if (swipe_start != null) {
+			swipe_start.Invoke();
+		}
 	}
 
 	private void OnMouseUp() {

@@ -79,6 +79,7 @@ public class UIInputUGUI : MonoBehaviour
             }
             else
             {
+                temp_endedit = string.Empty;
                 if (input != null)
                 {
                     input.text = string.Empty;

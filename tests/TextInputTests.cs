@@ -29,7 +29,7 @@ public class TextInputTests
 		input.EndEdit("rainbow");
 		Assert.Equal("", field.text);
 		input.OnOK();
-		Assert.Equal(new[] { "/にじ", "/にじ" }, ends);
+		Assert.Equal(new[] { "/にじ", "/" }, ends);
 		Assert.Empty(Host.Exceptions);
 	}
 }

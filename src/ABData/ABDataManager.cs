@@ -66,7 +66,7 @@ namespace ABData
                 if (request == null)
                 {
                     Debug.LogWarning("アセットバンドルタグ[" + abtag + "]/ファイル名[" + sprites[i].SpriteName + "]が読み込めませんでした！");
-                    yield break;
+                    continue;
                 }
                 //Load完了を待ち、処理ブロック
                 yield return StartCoroutine(request);
