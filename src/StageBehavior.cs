@@ -167,7 +167,7 @@ public class StageBehavior : MonoBehaviour {
 	/// 入手出来ないアイテムを選んだ時
 	/// </summary>
 	public void OnNoneGetItem() {
-		string str = PublicMethod.StringBuild(new object[] { "入手不可_", UnityEngine.Random.Range(1, 3) });
+		string str = PublicMethod.StringBuild("入手不可_", UnityEngine.Random.Range(1, 3));
 
 		manager.TextWindowShow("共通", str);
 	}
@@ -309,7 +309,7 @@ public class StageBehavior : MonoBehaviour {
 			string leveltag = string.Empty;
 			if (string.IsNullOrEmpty(calltag)) {
 				leveltag = "共通";
-				calltag = PublicMethod.StringBuild(new object[] { "アイテム入手時_", UnityEngine.Random.Range(1, 3) });
+				calltag = PublicMethod.StringBuild("アイテム入手時_", UnityEngine.Random.Range(1, 3));
 			} else {
 				leveltag = st_leveltag;
 			}
@@ -340,7 +340,7 @@ public class StageBehavior : MonoBehaviour {
 
 	public IEnumerator IInputSerif(bool issuccess) {
 		string tag = issuccess ? "入力_正解_" : "入力_間違う_";
-		tag = PublicMethod.StringBuild(new object[] { tag, UnityEngine.Random.Range(1, 3) });
+		tag = PublicMethod.StringBuild(tag, UnityEngine.Random.Range(1, 3));
 		yield return manager.TextWindowEventShow("共通", tag);
 	}
 
@@ -350,7 +350,7 @@ public class StageBehavior : MonoBehaviour {
 
 	public void InputFailed() {
 		string tag = "入力_失敗";
-		tag = PublicMethod.StringBuild(new object[] { tag });
+		tag = PublicMethod.StringBuild(tag);
 		manager.TextWindowShow("共通", tag);
 	}
 
@@ -359,7 +359,7 @@ public class StageBehavior : MonoBehaviour {
 	}
 
 	public void OnOnceSerif_Stage(string calltag) {
-		string savetag = PublicMethod.StringBuild(new object[] { SceneMerge.GetActiveSceneName(), "_", calltag, "_st" });
+		string savetag = PublicMethod.StringBuild(SceneMerge.GetActiveSceneName(), "_", calltag, "_st");
 		if (!Session.GetBool(savetag)) {
 			Session.SetBool(savetag, true);
 			manager.TextWindowShow_Stage(calltag);
@@ -371,7 +371,7 @@ public class StageBehavior : MonoBehaviour {
 	}
 
 	public void OnOnceSerif_Common(string calltag) {
-		string savetag = PublicMethod.StringBuild(new object[] { SceneMerge.GetActiveSceneName(), "_", calltag, "_com" });
+		string savetag = PublicMethod.StringBuild(SceneMerge.GetActiveSceneName(), "_", calltag, "_com");
 		if (!Session.GetBool(savetag)) {
 			Session.SetBool(savetag, true);
 			manager.TextWindowShow_Common(calltag);

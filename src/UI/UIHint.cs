@@ -273,8 +273,8 @@ namespace UI
             if (AdManager.Instance)
             {
                 AdManager.Instance.RectangleHide();
-                AdManager.Instance.BannerShow(new string[] { "上段バナー" });
-                AdManager.Instance.BannerShow(new string[] { "下段バナー" });
+                AdManager.Instance.BannerShow("上段バナー");
+                AdManager.Instance.BannerShow("下段バナー");
             }
             AudioController.UnpauseMusic(0f);
         }
