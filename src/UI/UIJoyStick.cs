@@ -13,7 +13,7 @@ namespace UI
         private UIBasicSprite bgsprite;
 
         // バーチャルパッド移動量
-        private UnityEngine.Vector2 axis;
+        private Vector2 axis;
 
         // UIカメラ
         private Camera ui_camera;
@@ -36,7 +36,7 @@ namespace UI
 
 
         #region プロパティ
-        public UnityEngine.Vector2 Axis
+        public Vector2 Axis
         {
             get
             {
@@ -48,7 +48,7 @@ namespace UI
             }
         }
 
-        public UnityEngine.Transform JoyStickInfo
+        public Transform JoyStickInfo
         {
             get
             {
@@ -56,7 +56,7 @@ namespace UI
             }
         }
 
-        public UnityEngine.Transform JoyStickBgInfo
+        public Transform JoyStickBgInfo
         {
             get
             {
@@ -82,15 +82,15 @@ namespace UI
         private void OnDisable()
         {
             istouch = false;
-            Axis = UnityEngine.Vector2.zero;
-            JoyStickInfo.localPosition = UnityEngine.Vector3.zero;
+            Axis = Vector2.zero;
+            JoyStickInfo.localPosition = Vector3.zero;
         }
 
 
         // 初期化
         public void Init()
         {
-            Axis = UnityEngine.Vector2.zero;
+            Axis = Vector2.zero;
             maxradius = bgsprite.height * MAX_RADIUS_RATE;
             ui_camera = UICamera.mainCamera;
             isinit = true;
@@ -122,7 +122,7 @@ namespace UI
         public void JoyStickUp()
         {
             istouch = false;
-            JoyStickInfo.localPosition = UnityEngine.Vector3.zero;
+            JoyStickInfo.localPosition = Vector3.zero;
         }
 
 
@@ -142,7 +142,7 @@ namespace UI
             }
 
             // マウスポジションをワールド座標へ変換
-            UnityEngine.Vector3 mouse_position = ui_camera.ScreenToWorldPoint(UnityEngine.Input.mousePosition);
+            Vector3 mouse_position = ui_camera.ScreenToWorldPoint(Input.mousePosition);
 
 
             // 移動
@@ -150,7 +150,7 @@ namespace UI
             JoyStickInfo.position = mouse_position;
 
             // ローカル座標での移動距離
-            float radius = UnityEngine.Vector3.Distance(UnityEngine.Vector3.zero, JoyStickInfo.localPosition);
+            float radius = Vector3.Distance(Vector3.zero, JoyStickInfo.localPosition);
 
 
             // 半径
@@ -158,25 +158,25 @@ namespace UI
             if (radius > maxradius)
             {
                 // 角度を算出
-                float randian = CalcRadian(UnityEngine.Vector3.zero, JoyStickInfo.localPosition);
+                float randian = CalcRadian(Vector3.zero, JoyStickInfo.localPosition);
 
                 // コントローラーの半径
-                UnityEngine.Vector3 position = UnityEngine.Vector3.zero;
+                Vector3 position = Vector3.zero;
 
                 // ベクトル
-                position.x = maxradius * UnityEngine.Mathf.Cos(randian);
-                position.y = maxradius * UnityEngine.Mathf.Sin(randian);
+                position.x = maxradius * Mathf.Cos(randian);
+                position.y = maxradius * Mathf.Sin(randian);
 
                 // コントローラー座標
-                JoyStickInfo.localPosition = (UnityEngine.Vector3)position;
+                JoyStickInfo.localPosition = position;
             }
 
 
             // キャラクターへの移動量
-            UnityEngine.Vector3 move_distance = JoyStickInfo.localPosition;
+            Vector3 move_distance = JoyStickInfo.localPosition;
             move_distance.x /= maxradius;
             move_distance.y /= maxradius;
-            Axis = (UnityEngine.Vector2)move_distance;
+            Axis = move_distance;
 
             // 移動イベントの実行
             if(JoyStickEvent != null)
@@ -187,11 +187,11 @@ namespace UI
 
 
         // fromの位置からみたtoの角度
-        private float CalcRadian(UnityEngine.Vector3 from, UnityEngine.Vector3 to)
+        private float CalcRadian(Vector3 from, Vector3 to)
         {
             float x = to.x - from.x;
             float y = to.y - from.y;
-            float radian = UnityEngine.Mathf.Atan2(y, x);
+            float radian = Mathf.Atan2(y, x);
 
             return radian;
         }

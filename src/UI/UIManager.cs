@@ -91,8 +91,8 @@ namespace UI
         {
             if(ToolBar != null)
             {
-                ToolBar.Bottombar.LeftArrow.SetEvent((UIBottombar.ArrowObj.ArrowEvent)manager.StageLeftMove);
-                ToolBar.Bottombar.RightArrow.SetEvent((UIBottombar.ArrowObj.ArrowEvent)manager.StageRightMove);
+                ToolBar.Bottombar.LeftArrow.SetEvent(manager.StageLeftMove);
+                ToolBar.Bottombar.RightArrow.SetEvent(manager.StageRightMove);
 
                 ToolBar.Bottombar.UpClose.SetEvent(manager.UpScreenClose);
 

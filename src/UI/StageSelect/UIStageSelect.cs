@@ -67,7 +67,7 @@ namespace UI.StageSelect
             var fontcolor = Color.white;
             ColorUtility.TryParseHtmlString("#4C2D1E", out fontcolor);
 
-            var grid = (baselevel.Parent.GetComponent(typeof(UIGrid))) as UIGrid;
+            var grid = baselevel.Parent.GetComponent<UIGrid>();
 
             for (var i = 0; i < labels.Length; ++i)
             {
@@ -75,11 +75,11 @@ namespace UI.StageSelect
 
                 if (i == 0)
                 {
-                    newlevel = baselevel.GetComponent(typeof(UIStageLevel)) as UIStageLevel;
+                    newlevel = baselevel.GetComponent<UIStageLevel>();
                 }
                 else
                 {
-                    newlevel = NGUITools.AddChild(baselevel.Parent, baselevel.gameObject).GetComponent(typeof(UIStageLevel)) as UIStageLevel;
+                    newlevel = NGUITools.AddChild(baselevel.Parent, baselevel.gameObject).GetComponent<UIStageLevel>();
                 }
                 newlevel.Index = i + 1;
                 newlevel.OnButtonClick += OnButtonTap;

@@ -69,7 +69,7 @@ namespace UI.StageSelect
                 buttons[no].Index = no + 1;
                 buttons[no].IsRelease = isrelease;
                 buttons[no].IsClear = isclear;
-                buttons[no].OnLevelClick += new System.Action<UIStageLevelUGUI>(OnStage);
+                buttons[no].OnLevelClick += OnStage;
             }
 
             yield return null;
