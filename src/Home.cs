@@ -130,8 +130,7 @@ public class Home : MonoBehaviour {
     /// </summary>
     public void OnOtherEscape() {
         isotherescape = true;
-        var url = string.Empty;
-        url = "https://game-studio.example/escape"; // 公式サイト
+        var url = "https://game-studio.example/escape"; // 公式サイト
         Application.OpenURL(url);
     }
 

@@ -329,8 +329,7 @@ public class Stage03 : BaseGameManager
 
         while (diff < interval)
         {
-            var sub = Quaternion.Lerp(bgup.tableparts.LocalRotation, target, diff / interval);
-            bgup.tableparts.LocalRotation = sub;
+            bgup.tableparts.LocalRotation = Quaternion.Lerp(bgup.tableparts.LocalRotation, target, diff / interval);
             yield return null;
             diff = Time.timeSinceLevelLoad - starttime;
         }

@@ -312,7 +312,6 @@ namespace UI
                         dialog.Text = string.Format("動画を視聴して\n{0}を見ますか？", word);
                         TextContents = string.Empty;
                         dialog.IsActive = true;
-                        dialog.IsActive = true;
                     }
                     else
                     {

@@ -102,7 +102,6 @@ namespace UI.StageSelect
             }
 
             AdInterstitial.IsExclusion = false;
-            AdInterstitial.IsExclusion = false;
             StartCoroutine(IOnButton("Home"));
         }
 
@@ -110,7 +109,7 @@ namespace UI.StageSelect
         {
             AudioController.StopMusic(0.5f);
             istap = true;
-            var audio = AudioController.Play((scenename == "Home") ? "btn" : "get");
+            AudioController.Play((scenename == "Home") ? "btn" : "get");
             CameraFade.IsFadeLock = true;
                 
             yield return CameraFade.Trans(1.0f, scenename);
