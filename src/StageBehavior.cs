@@ -415,8 +415,6 @@ public class StageBehavior : MonoBehaviour {
         var audio = AudioController.Play(audiotag);
         if (audio != null) {
             cliplength = audio.clipLength + waittime;
-        } else {
-            cliplength = waittime;
         }
         yield return CoroutineCommon.Wait(cliplength);
     }
