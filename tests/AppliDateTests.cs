@@ -2,7 +2,7 @@ using System.Runtime.Loader;
 using UnityEngine;
 using Xunit;
 
-/// ジョブ 24: 日付(AppliDate).
+/// 日付(AppliDate).
 public class AppliDateTests
 {
 	/// アプリの起動: 新しく読み込んだ AppliDate の静的コンストラクタを走らせ, その公開メンバーを名前で読む.

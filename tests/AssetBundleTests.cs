@@ -4,7 +4,7 @@ using GameExtention;
 using UnityEngine;
 using Xunit;
 
-/// ジョブ 25: アセットバンドルのスプライト. バンドルはテストの間だけ一時フォルダに作る.
+/// アセットバンドルのスプライト. バンドルはテストの間だけ一時フォルダに作る.
 public class AssetBundleTests
 {
 	[Fact]

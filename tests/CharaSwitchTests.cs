@@ -2,7 +2,7 @@ using UI;
 using UnityEngine;
 using Xunit;
 
-/// ジョブ 17: キャラ表示の切り替えボタン.
+/// キャラ表示の切り替えボタン.
 public class CharaSwitchTests
 {
 	[Fact]

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// ジョブ 26: 小さな表示部品.
+/// 小さな表示部品.
 public class DisplayPartsTests
 {
 	[Fact]

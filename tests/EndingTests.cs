@@ -2,7 +2,7 @@ using UI;
 using UnityEngine;
 using Xunit;
 
-/// ジョブ 13: エンディング, ジョブ 14: クレジット(Result).
+/// エンディング, クレジット(Result).
 public class EndingTests
 {
 	[Fact]

@@ -2,7 +2,7 @@ using EscapeSystem.ObjReference;
 using UnityEngine;
 using Xunit;
 
-/// ジョブ 10: 脱出ドア(GameStage00 + EscapeDoor).
+/// 脱出ドア(GameStage00 + EscapeDoor).
 public class EscapeDoorTests
 {
 	[Fact]

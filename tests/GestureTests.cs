@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using Xunit;
 
-/// ジョブ 21: 身ぶり (Swipe, DragObj, UIJoyStick). マウスは SendMessage で Unity のように送る.
+/// 身ぶり (Swipe, DragObj, UIJoyStick). マウスは SendMessage で Unity のように送る.
 public class GestureTests
 {
 	static Camera MakeCamera(float z = 0f)

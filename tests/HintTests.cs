@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// ジョブ 16: ヒントパネル.
+/// ヒントパネル.
 public class HintTests
 {
 	[Fact]

@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// ジョブ 1: タイトル画面(Home), ジョブ 15: 音量パネル(UGUISoundVolume, UGUIVolumeContents).
+/// タイトル画面(Home), 音量パネル(UGUISoundVolume, UGUIVolumeContents).
 public class HomeTests
 {
 	static UGUISoundVolume SoundPanel(GameObject root)

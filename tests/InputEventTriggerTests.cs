@@ -2,7 +2,7 @@ using EscapeSystem;
 using UnityEngine;
 using Xunit;
 
-/// ジョブ 18: タップの振り分け(InputEventTrigger).
+/// タップの振り分け(InputEventTrigger).
 public class InputEventTriggerTests
 {
 	/// 押したまま止まった回数を数えるつまみ.

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using Xunit;
 
-/// ジョブ 22: 文字送りのラベルとコピーするラベル.
+/// 文字送りのラベルとコピーするラベル.
 public class LabelTests
 {
 	static UILabelTypewriter Typewriter(out UILabel label)

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// ジョブ 19: ロック単体(CountLock, ShelfLock). 答え合わせはステージと同じく OnCheck で Error / Finish を呼ぶ.
+/// ロック単体(CountLock, ShelfLock). 答え合わせはステージと同じく OnCheck で Error / Finish を呼ぶ.
 public class LockTests
 {
 	static Collider2D Button(GameObject parent)

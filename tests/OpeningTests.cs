@@ -2,7 +2,7 @@ using UI;
 using UnityEngine;
 using Xunit;
 
-/// ジョブ 2: オープニング.
+/// オープニング.
 public class OpeningTests
 {
 	[Fact]

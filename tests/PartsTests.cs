@@ -3,7 +3,7 @@ using StageExtension;
 using UnityEngine;
 using Xunit;
 
-/// ジョブ 19: 単体の錠 (ColorLock, ChangeLock, ClockRotation, ClockHandRotation).
+/// 単体の錠 (ColorLock, ChangeLock, ClockRotation, ClockHandRotation).
 public class PartsTests
 {
 	List<int> keys;

@@ -2,7 +2,7 @@ using StageExtension;
 using UnityEngine;
 using Xunit;
 
-/// ジョブ 20: 船 (部品を取るとチェックが付き, 部品が現れ, 五つ揃うと完成).
+/// 船 (部品を取るとチェックが付き, 部品が現れ, 五つ揃うと完成).
 public class ShipTests
 {
 	[Fact]

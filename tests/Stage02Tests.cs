@@ -4,7 +4,7 @@ using TweenExtension;
 using UnityEngine;
 using Xunit;
 
-/// ジョブ 5: Stage02 を始めからクリア画面まで.
+/// Stage02 を始めからクリア画面まで.
 public class Stage02Tests
 {
 	[Fact]

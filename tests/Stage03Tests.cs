@@ -4,7 +4,7 @@ using StageExtension;
 using UnityEngine;
 using Xunit;
 
-/// ジョブ 6: Stage03 を始めからクリア画面まで.
+/// Stage03 を始めからクリア画面まで.
 public class Stage03Tests
 {
 	[Fact]

@@ -4,7 +4,7 @@ using TweenExtension;
 using UnityEngine;
 using Xunit;
 
-/// ジョブ 7: Stage04 を開始からクリア画面まで.
+/// Stage04 を開始からクリア画面まで.
 public class Stage04Tests
 {
 	[Fact]

@@ -2,7 +2,7 @@ using StageExtension;
 using UnityEngine;
 using Xunit;
 
-/// ジョブ 8: Stage05 を開始からクリア画面まで.
+/// Stage05 を開始からクリア画面まで.
 public class Stage05Tests
 {
 	[Fact]

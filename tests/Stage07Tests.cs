@@ -2,7 +2,7 @@ using EscapeSystem;
 using UnityEngine;
 using Xunit;
 
-/// ジョブ 9: Stage07 を開始からクリア画面まで.
+/// Stage07 を開始からクリア画面まで.
 public class Stage07Tests
 {
 	[Fact]

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// ジョブ 11: ステージ内の移動(StageBehavior).
+/// ステージ内の移動(StageBehavior).
 public class StageBehaviorTests
 {
 	[Fact]

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// ジョブ 12: ステージクリア画面(UIStageClear).
+/// ステージクリア画面(UIStageClear).
 public class StageClearTests
 {
 	[Fact]

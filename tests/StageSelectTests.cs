@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// ジョブ 3: ステージ選択(NGUI), ジョブ 4: ステージ選択(uGUI).
+/// ステージ選択(NGUI), ステージ選択(uGUI).
 public class StageSelectTests
 {
 	[Fact]

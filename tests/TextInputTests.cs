@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// ジョブ 23: 文字入力 (ひらがなだけ残す).
+/// 文字入力 (ひらがなだけ残す).
 public class TextInputTests
 {
 	[Fact]

@@ -1,7 +1,7 @@
 using Xunit;
 using ZucksAdNetwork;
 
-/// ジョブ 27: 広告バナーの代役 (ログだけ出す).
+/// 広告バナーの代役 (ログだけ出す).
 public class ZucksTests
 {
 	[Fact]
